@@ -56,6 +56,10 @@ public class GooglePlayGameServices : MonoBehaviour {
 		}
 	}
 
+	void OnSignInSucceeded(string message) {
+		isLoginOk = true;
+	}
+
 	public static void Login() {
 		GPGSUnityPlugin.BeginUserInitiatedSignIn();
 	}
