@@ -185,7 +185,7 @@ namespace UnityEngine {
 				if (vertices.Length == 0) return default;
 				N.Vector3 lo = vertices[0], hi = lo;
 				foreach (N.Vector3 v in vertices) { lo = N.Vector3.Min(lo, v); hi = N.Vector3.Max(hi, v); }
-				return new Bounds { center = (lo + hi) / 2, extents = (hi - lo) / 2 };
+				return new Bounds { extents = (hi - lo) / 2 };
 			}
 		}
 		public void CombineMeshes(CombineInstance[] combine) =>
@@ -207,7 +207,6 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		public bool enabled = true;
 		public Material sharedMaterial;
 		public Material material { get => sharedMaterial ??= new Material(); set => sharedMaterial = value; }
 	}

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		internal class Invoke { public MonoBehaviour owner; public string method; public double due; public float rate; public bool dead; }
 		internal class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public double wake; }
 
-		public static TextWriter Out = Console.Out;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<(Object obj, double time)> destroys = new List<(Object, double)>();
 		internal static readonly List<Invoke> invokes = new List<Invoke>();
@@ -27,7 +26,7 @@ namespace UnityEngine {
 		internal static string loading;
 		internal static bool quit;
 
-		internal static void Print(string line) => Out.WriteLine(line);
+		internal static void Print(string line) => Console.WriteLine(line);
 		public static void Register(string name, Action build) => scenes[name] = build;
 		internal static void Later(Action action) => later.Add((frame, action));
 
@@ -89,7 +88,7 @@ namespace UnityEngine {
 			routines.Add(r);
 		}
 
-		public static void Frame() {
+		internal static void Frame() {
 			frame++;
 			now += dt;
 			foreach (MonoBehaviour mb in Scripts().Where(mb => !mb.awoken)) {

@@ -38,7 +38,7 @@ namespace UnityEngine {
 
 	public sealed class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
-		public bool activeSelf = true;
+		internal bool activeSelf = true;
 		public string tag = "Untagged";
 		public int layer;
 		public GameObject(string name = "New Game Object") {

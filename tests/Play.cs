@@ -14,7 +14,7 @@ public abstract class Play {
 		PlayerPrefs.SetInt("SoundFxEnabled", 1);
 		PlayerPrefs.SetInt("Quality_Shadows", 1);
 		Scenes.Register();
-		Host.Out = output;
+		System.Console.SetOut(output);
 	}
 
 	/// <summary>A new start of the game: the scene, its first frame, then the commands; returns what it printed.</summary>
