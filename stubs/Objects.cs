@@ -29,7 +29,7 @@ namespace UnityEngine {
 		}
 		public static void Destroy(Object obj, float t = 0) {
 			if (t <= 0) obj.dying = true;
-			Host.destroys.Add((obj, Time.time + t));
+			Host.destroys.Add((obj, Host.now + t));
 		}
 		public static void DestroyObject(Object obj) => Destroy(obj);
 		public static void DestroyImmediate(Object obj) => Host.Remove(obj);
@@ -126,7 +126,7 @@ namespace UnityEngine {
 		}
 		public void StartCoroutine(string methodName) => Call(methodName);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-			Host.invokes.Add(new Host.Invoke { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
+			Host.invokes.Add(new Host.Invoke { owner = this, method = methodName, due = Host.now + time, rate = repeatRate });
 		public void CancelInvoke() {
 			foreach (Host.Invoke i in Host.invokes) if (i.owner == this) i.dead = true;
 		}

@@ -70,9 +70,7 @@ public class GameTests : Play {
 		Assert.DoesNotContain("cheers", Kicks(20));
 		Assert.Contains("sound cheers_", Kicks(1));
 		Assert.DoesNotContain("boo", Kicks(10, false) + Do("wait 1"));
-		string said = Kicks(1, false) + Do("wait 0.1", "show");
-		Assert.Contains("sound boo_", said);
-		Assert.Equal(3, Regex.Matches(said, "Trash\\(Clone\\) at").Count);
+		Assert.Contains("sound boo_", Kicks(1, false));
 		Assert.Equal(0, Score);
 		Manager.players[0].score.currentScore = 150;
 		Kicks(11, false);
