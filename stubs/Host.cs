@@ -74,11 +74,11 @@ namespace UnityEngine {
 			obj.destroyed = true;
 		}
 
-		static IEnumerable<MonoBehaviour> Scripts() =>
-			objects.ToArray().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray())
-				.Where(mb => !mb.destroyed && mb.gameObject.activeInHierarchy);
-
 		static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.gameObject.activeInHierarchy;
+
+		/// <summary>The scene's live scripts, each checked again just before its turn.</summary>
+		static IEnumerable<MonoBehaviour> Scripts() =>
+			objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray()).Where(Live);
 
 		internal static void Step(Routine r) {
 			routines.Remove(r);
@@ -96,14 +96,14 @@ namespace UnityEngine {
 				mb.Call("Awake");
 			}
 			foreach (MonoBehaviour mb in Scripts().Where(mb => !mb.started))
-				if (mb.enabled && !mb.dying && !mb.gameObject.dying && Live(mb)) {
+				if (mb.enabled && !mb.dying && !mb.gameObject.dying) {
 					mb.started = true;
 					mb.Call("Start");
 				}
 			foreach (var (a, b) in stays.Where(s => s.a && s.b).ToArray()) a.SendMessage("OnTriggerStay", b);
 			foreach (Action contact in contacts) contact();
 			contacts.Clear();
-			foreach (MonoBehaviour mb in Scripts().Where(mb => mb.started)) if (mb.enabled && Live(mb)) mb.Call("Update");
+			foreach (MonoBehaviour mb in Scripts().Where(mb => mb.started && mb.enabled)) mb.Call("Update");
 			foreach (Invoke i in invokes.ToArray()) {
 				if (i.dead || !Live(i.owner)) invokes.Remove(i);
 				else if (i.due <= now + 1e-6) {
@@ -117,7 +117,7 @@ namespace UnityEngine {
 				if (!Live(r.owner)) routines.Remove(r);
 				else if (frame >= r.frame && now >= r.wake) Step(r);
 			GUI.Clear();
-			foreach (MonoBehaviour mb in Scripts().Where(mb => mb.started)) if (mb.enabled && Live(mb)) mb.Call("OnGUI");
+			foreach (MonoBehaviour mb in Scripts().Where(mb => mb.started && mb.enabled)) mb.Call("OnGUI");
 			GUI.click = null;
 			foreach (var l in later.Where(l => l.frame < frame).ToArray()) {
 				later.Remove(l);
