@@ -25,8 +25,7 @@ public class Goal : MonoBehaviour {
 				Touch touch = myTouches[0];
 				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				RaycastHit rayCastHit;
-				// If the ray misses this collider, rayCastHit stays at its default, and Moved
-				// still draws the line to that point.
+				// If the ray misses this collider, Moved keeps the line's last end point.
 				bool isCollitionPoint = collider.Raycast(ray, out rayCastHit, 200);
 				switch (touch.phase)
 				{
@@ -71,7 +70,7 @@ public class Goal : MonoBehaviour {
 					break;
 				case TouchPhase.Moved:
 					lineRenderer.SetPosition(0, vTouchBeing);
-					lineRenderer.SetPosition(1, rayCastHit.point);
+					if (isCollitionPoint) lineRenderer.SetPosition(1, rayCastHit.point);
 					LineFadeDown();
 					break;
 				case TouchPhase.Canceled:

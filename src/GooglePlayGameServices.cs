@@ -81,7 +81,7 @@ public class GooglePlayGameServices : MonoBehaviour {
 	{
 		if (leaderId == string.Empty)
 		{
-			leaderId = string.Empty;
+			leaderId = leaderboardId;
 		}
 		long scoreLong = Convert.ToInt64(score);
 		GPGSUnityPlugin.SubmitScore(leaderId, scoreLong);

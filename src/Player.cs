@@ -19,6 +19,7 @@ public class Player : MonoBehaviour {
 	public Score score;
 	public bool isTap = false;
 	private Ball currentBall;
+	private Vector3 touchBeing;
 	int maskBall;
 	int layerMask;
 	
@@ -53,9 +54,7 @@ public class Player : MonoBehaviour {
 		case State.PLAYING:
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit;
-			Vector3 touchBeing = Vector3.zero;
-			// The ball held from an earlier frame is the one kicked on Ended; touchBeing is zero
-			// then, because it is only set in the Began frame.
+			// The ball and the point touched in the Began frame are the ones kicked on Ended.
 			Ball currentBallBegin = currentBall;
 			Touch[] myTouches = Input.touches;
 			

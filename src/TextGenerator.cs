@@ -77,8 +77,8 @@ public class TextGenerator : MonoBehaviour
 	//- Combine-------------------------------------------------------
 
 	private IEnumerator combineMeshesCR(){
-		// updateString clears this flag; if that happens during the waits below, the merge is
-		// skipped.
+		// updateString and the start of the next string clear this flag; if that happens during
+		// the waits below, the merge is skipped.
 		_dueCombine = true;
 		// Waits for the iTween move and then the longest punch, so letters are merged where they
 		// come to rest.
@@ -100,6 +100,7 @@ public class TextGenerator : MonoBehaviour
 				combine[i].mesh = meshFilters[i].transform.GetComponent<MeshFilter>().sharedMesh;
 				combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
 			}
+			Object.Destroy(_combinedFrags.GetComponent<MeshFilter>().sharedMesh);
 			_combinedFrags.GetComponent<MeshFilter>().mesh = new Mesh();
 			_combinedFrags.GetComponent<MeshFilter>().sharedMesh.CombineMeshes(combine);
 			DeactivateAll();
@@ -307,13 +308,13 @@ public class TextGenerator : MonoBehaviour
 				
 				if(_preview)
 					_tempPos = (letterCounter * charDistance * 3) - (charDistance * 3);
-				else if(_char.GetComponent<MeshFilter>().mesh != null){
+				else if(_char.GetComponent<MeshFilter>() != null){
 					// Gap equals charDistance plus the half-widths of both meshes. Example:
 					// previous x 0.5, charDistance 0.3, extents 0.2 and 0.25 give x 1.25.
 					if(_activeChar == null)
 					_tempPos = 0;
 					else
-					_tempPos = _previousPosX + charDistance + _activeChar.GetComponent<MeshFilter>().mesh.bounds.extents.x + _char.GetComponent<MeshFilter>().mesh.bounds.extents.x;
+					_tempPos = _previousPosX + charDistance + (_activeChar.GetComponent<MeshFilter>().sharedMesh?.bounds.extents.x ?? 0) + (_char.GetComponent<MeshFilter>().sharedMesh?.bounds.extents.x ?? 0);
 				}
 				_previousPosX = _tempPos;
 				
@@ -445,6 +446,7 @@ public class TextGenerator : MonoBehaviour
 		if(removeOldString){
 			DeactivateAll();
 		}
+		_dueCombine = false;
 
 		InvokeRepeating("stringUpdate", newCharDelay, newCharDelay);
 		if(theDelay < 0){

@@ -28,6 +28,7 @@ namespace UnityEngine {
 			return copy;
 		}
 		public static void Destroy(Object obj, float t = 0) {
+			if (obj == null) return;
 			if (t <= 0) obj.dying = true;
 			Host.destroys.Add((obj, Host.now + t));
 		}

@@ -41,6 +41,7 @@ public class GameTests : Play {
 		Rigidbody ball = Manager.balls[0].rigidbody;
 		Assert.True(Goal.vDirection.magnitude > 1);
 		Assert.Equal(Goal.vDirection * 2, ball.velocity);
+		Assert.Equal(1.5f * ball.velocity.magnitude, ball.angularVelocity.magnitude, 3);
 		Assert.Equal(1, Score);
 		Assert.Contains("sound kick_", said);
 		Assert.Equal("AMATEUR|0000001", Do("wait 0.5") + Text("ScoreAMATEUR"));

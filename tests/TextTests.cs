@@ -74,5 +74,15 @@ public class TextTests : Play {
 		string screen = Show();
 		Assert.Contains("Text Generator [GAME|OVER... ] at (0, 0, 0) mesh of 64 vertices", screen);
 		Assert.DoesNotContain("3d text GameOver", screen);
+		Mesh merged = GameObject.Find("Text Generator [GAME|OVER... ]").GetComponent<MeshFilter>().sharedMesh;
+		Manager.tgGameOver.UpdateText("GAME|OVER");
+		Do("wait 2");
+		Assert.False(merged);
+		Manager.tgGameOver.newCharDelay = 0.1f;
+		Manager.tgGameOver.nextStringDelay = 0.5f;
+		Manager.tgGameOver.loopDelay = 0;
+		Manager.tgGameOver.UpdateText("GAME|OVER");
+		Do("wait 3.5");
+		Assert.Equal("GAME|OVER", Text("GameOver"));
 	}
 }
