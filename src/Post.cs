@@ -1,4 +1,3 @@
-#pragma warning disable 109
 using System;
 using UnityEngine;
 public class Post : MonoBehaviour {
