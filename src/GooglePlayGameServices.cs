@@ -9,7 +9,7 @@ public class GooglePlayGameServices : MonoBehaviour {
 	/*Awake is called when the script instance is being loaded. */
 	void Awake() {
 		// The screen is kept awake while the game runs.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		// check if some other gameobjects have this script
 		if (instance != null)

@@ -155,7 +155,7 @@ public class TextGenerator : MonoBehaviour
 		_combinedFrags.name = "Text Generator ["+uString[0].Substring(0, _sLength)+"... ]";
 		
 		if(_letterSpawner == null){
-			_letterSpawner = gameObject as GameObject;
+			_letterSpawner = gameObject;
 		}
 			
 		// Destroy is deferred to the end of the frame, so these children still count in childCount
@@ -164,7 +164,7 @@ public class TextGenerator : MonoBehaviour
 		if(_particleSystem != null)
 		{
 			GameObject _psys = Instantiate(_particleSystem.gameObject, gameObject.transform.position , _particleSystem.transform.rotation) as GameObject;
-			_particles = _psys.GetComponent<ParticleSystem>();;
+			_particles = _psys.GetComponent<ParticleSystem>();
 			
 		}
 		
