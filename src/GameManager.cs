@@ -307,17 +307,17 @@ public class GameManager : MonoBehaviour {
 	
 	string GetLeaderboardCode() 
 	{
-		string leaderboardCode = "LEADERBOARD_ID_AMATEUR";
+		string leaderboardCode = AchievementsManager.LBD_AMATEUR;
 		switch (currentGameLevel)
 		{
 		case GameLevel.AMATEUR:
-			leaderboardCode = "LEADERBOARD_ID_AMATEUR";//AMATEUR	
+			leaderboardCode = AchievementsManager.LBD_AMATEUR;//AMATEUR	
 			break;
 		case GameLevel.PROFESSIONAL:
-			leaderboardCode = "LEADERBOARD_ID_PROFESSIONAL";//PROFESSIONAL	
+			leaderboardCode = AchievementsManager.LBD_PROFESSIONAL;//PROFESSIONAL	
 			break;
 		case GameLevel.INTERNATIONAL:
-			leaderboardCode = "LEADERBOARD_ID_INTERNATIONAL";//INTERNATIONAL	
+			leaderboardCode = AchievementsManager.LBD_INTERNATIONAL;//INTERNATIONAL	
 			break;
 		}
 		return leaderboardCode;
