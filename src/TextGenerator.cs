@@ -566,19 +566,19 @@ public class TextGenerator : MonoBehaviour
 				enablePS(true);
 			}
 			
-			TextGeneratorAnimations textgenTransform = o.GetComponent<TextGeneratorAnimations>();
+			TextGeneratorAnimations textgenAnimations = o.GetComponent<TextGeneratorAnimations>();
 			// Update character
 			Mesh charMesh = fontModelChild.GetComponent<MeshFilter>().sharedMesh;
 			// The punch replays only when the glyph changes, unless _animateMatching is set.
 			if(o.transform.GetComponent<MeshFilter>().sharedMesh != charMesh){
 				o.transform.GetComponent<MeshFilter>().sharedMesh = charMesh;
 				o.gameObject.SetActive(true);
-				if(textgenTransform!=null && !_preview){
-					textgenTransform.executeAnimation();
+				if(textgenAnimations!=null && !_preview){
+					textgenAnimations.executeAnimation();
 				}
 			}else{
-				if(textgenTransform!=null && !_preview && _animateMatching){
-					textgenTransform.executeAnimation();
+				if(textgenAnimations!=null && !_preview && _animateMatching){
+					textgenAnimations.executeAnimation();
 				}
 			}
 			
