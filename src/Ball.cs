@@ -74,8 +74,7 @@ public class Ball : MonoBehaviour {
 	}
 
 	void OnCollisionEnter (Collision collision){
-		Collider a = collision.collider;
-		if (a.tag == "Floor")
+		if (collision.collider.tag == "Floor")
 		{
 			PlaySound_Ground();
 			// Once the ball is in GAMEOVER, further bounces on the floor still play a sound but no

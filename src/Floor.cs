@@ -20,8 +20,7 @@ public class Floor : MonoBehaviour {
 	/// Contacts with the wide ball collider are detected here but nothing is done with them.
 	/// </summary>
 	void OnCollisionEnter (Collision collision) {
-		Collider a = collision.collider;
-		if (a.tag == "BallWideCollision")
+		if (collision.collider.tag == "BallWideCollision")
 		{
 		}
 	}
