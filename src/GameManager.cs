@@ -137,9 +137,7 @@ public class GameManager : MonoBehaviour {
 				{
 					ChooseGameLevel(GameLevel.INTERNATIONAL);
 				}
-				string oButton;
-				oButton = "EXIT";
-				if(GUI.Button(new Rect(0, 540, 300, 40), oButton))
+				if(GUI.Button(new Rect(0, 540, 300, 40), "EXIT"))
 				{
 					GameExit();
 				}
